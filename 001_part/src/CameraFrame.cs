@@ -2,6 +2,12 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class CameraFrame : MonoBehaviour {
+    public float bottom;
+    public float lead;
+    public float above;
+    public float minView;
+    public Transform target;
+
     /// <summary>
     /// Defaults in world units: bottom is the lowest visible y, lead shifts the view ahead of the
     /// ball, above keeps headroom over it.
@@ -25,6 +31,6 @@ public partial class CameraFrame : MonoBehaviour {
         cameraHeight = Mathf.Max(cameraHeight, minView);
         // Halved to an offset from bottom, so the centre sits at -4 + 4.25.
         cameraHeight /= 2;
-        Vector3.Lerp(transform.position, new Vector3(target.position.x + lead, bottom + cameraHeight, -10), 1);
+        transform.position = Vector3.Lerp(transform.position, new Vector3(target.position.x + lead, bottom + cameraHeight, -10), 1);
     }
 }

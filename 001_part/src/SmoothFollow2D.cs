@@ -2,6 +2,14 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class SmoothFollow2D : MonoBehaviour {
+    public float smoothTime;
+    public Transform target;
+    public Transform thisTransform;
+    public Transform originalPosition;
+    public bool zoomToBall;
+    public bool shouldZoomToPlayer;
+    public Vector2 velocity;
+
     public SmoothFollow2D() {
         smoothTime = 0.3f;
     }

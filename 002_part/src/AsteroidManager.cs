@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AsteroidManager : MonoBehaviour {
+	public bool isStormActive;
+	public float spawnIterations;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TeamManagerScript : MonoBehaviour {
+	public Color Player1KitColor;
+	public Color Player2KitColor;
+}
