@@ -22,11 +22,13 @@ public class JetmaniaAdManager : MonoBehaviour {
 	void Update () { }
 
 	public void HideBanner() {
-
+		Advertisement.Banner.Hide();
 	}
 	public void DestroyBanner() {
+		Advertisement.Banner.Hide(true);
 	}
 	public void CreateBanner() {
+		Advertisement.Banner.Show();
 	}
 
 	public void RequestInterstatial() {

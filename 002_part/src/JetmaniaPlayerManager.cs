@@ -13,6 +13,8 @@ public class JetmaniaPlayerManager : MonoBehaviour {
 		adManager = Instantiate (adManagerPrefab);
 		// Keeps the found or new helper across scene loads.
 		DontDestroyOnLoad(adManager);
+		// The match reads these options, and its LoadTitleMenu destroys them.
+		DontDestroyOnLoad(gameObject);
 	}
 		
 	// Update is called once per frame

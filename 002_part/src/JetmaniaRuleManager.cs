@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 /// <summary>
 /// Round controller: reads team size and player count carried over from the options scene, keeps
@@ -12,6 +13,13 @@ public class JetmaniaRuleManager : MonoBehaviour {
 	public enum GameSpeed { Normal, Slow };
 
 
+	// The Setup methods write the labels that Start reads.
+	private void Awake () {
+		SetupGravity();
+		SetupGameSpeed();
+		SetupAsteroids();
+	}
+
 	// Use this for initialization
 	private void Start () {
 		Everyplay.StartRecording();
@@ -24,6 +32,7 @@ public class JetmaniaRuleManager : MonoBehaviour {
 			numberOfPlayers = gameOptionsManager.numberofPlayers;
 			teamSize = gameOptionsManager.teamSize;
 		}
+		SetupTeamSize();
 		
 		interfaceController.NumberOfPlayers = numberOfPlayers;
 		interfaceController.ProMode = proMode;
@@ -364,6 +373,7 @@ public class JetmaniaRuleManager : MonoBehaviour {
 	}
 
 	public void ShowFullscreenAd(){
+		Advertisement.Show();
 	}
 	
 	public void PlayerDeath(int playerNumber, GameObject player){
