@@ -93,6 +93,7 @@ public class JobTests {
 		Assert.Equal("CPU", Board.lblPlayer2.text);
 		Assert.Equal("0-0", Score);
 		Assert.Equal("First to 3 wins!", Hud.lblStartTitle.text);
+		Assert.False(Hud.loadingPanel.activeSelf || Hud.goalPanel.activeSelf || Hud.gameOverPanel.activeSelf);
 		Assert.Equal("Low Gravity - Normal Speed - No Asteroids", Hud.lblConditions.text);
 		Assert.True(Everyplay.isRecording);
 	}
@@ -124,8 +125,9 @@ public class JobTests {
 		Assert.Equal("Player 1 wins the round", Hud.lblGoal.text);
 		Assert.Equal(Rules.teamManager.Player1KitColor, Hud.goalBanner.GetComponent<UISprite>().color);
 		Assert.Equal("1-0", Score);
-		Do("Reset", "wait 0.1");
-		WinMatch();
+		Do("Reset", "wait 0.1", "kill 2 0");
+		Assert.Equal(State.Scored, Rules.currentState);
+		Do("Reset", "wait 0.1", "kill 2 0");
 		Assert.Equal(State.GameOver, Rules.currentState);
 		Assert.True(Hud.gameOverPanel.activeSelf);
 		Assert.Equal("Player 1 wins!!!", Hud.lblGameOver.text);
