@@ -47,10 +47,10 @@ public class JobTests {
 	[Fact]
 	public void ZoomsOnTheBallForTwoSecondsThenEasesBack () {
 		Play();
-		// The size shares velocity.y with the height, so a ball level with the camera shows the zoom.
-		Do("ball 5 0", "zoom", "wait 1");
+		Do("ball 5 8", "zoom", "wait 1");
 		var camera = Program.followCamera;
 		Assert.InRange(camera.transform.position.x, 4, 5);
+		Assert.InRange(camera.transform.position.y, 7, 8);
 		Assert.InRange(camera.orthographicSize, 6, 9);
 		Do("wait 3");
 		Assert.InRange(camera.transform.position.x, 0, 0.5f);

@@ -9,6 +9,7 @@ public partial class SmoothFollow2D : MonoBehaviour {
     public bool zoomToBall;
     public bool shouldZoomToPlayer;
     public Vector2 velocity;
+    public float sizeVelocity;
 
     public SmoothFollow2D() {
         smoothTime = 0.3f;
@@ -52,9 +53,7 @@ public partial class SmoothFollow2D : MonoBehaviour {
             position1.y = yValue;
             thisTransform.position = position1;
             var cam = GetComponent<Camera>();
-            // This zoom shares velocity.y with the vertical damping, so both adjust the same
-            // velocity each frame.
-            cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, 6, ref velocity.y, smoothTime);
+            cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, 6, ref sizeVelocity, smoothTime);
         } else {
             // Outside the zoom the camera eases back to the origin and the wider 10.88 size.
             var xValue1 = Mathf.SmoothDamp(thisTransform.position.x, 0, ref velocity.x, smoothTime);
@@ -66,7 +65,7 @@ public partial class SmoothFollow2D : MonoBehaviour {
             position3.y = yValue1;
             thisTransform.position = position3;
             var cam = GetComponent<Camera>();
-            cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, 10.88f, ref velocity.y, smoothTime);
+            cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, 10.88f, ref sizeVelocity, smoothTime);
         }
     }
 }
