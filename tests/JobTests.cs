@@ -164,7 +164,7 @@ public class JobTests {
 		Assert.False(options);
 		var score = GameObject.FindGameObjectWithTag("Score Manager").GetComponent<ScoreManager>();
 		Assert.Equal((0, 0), (score.player1Score, score.player2Score));
-		Assert.Equal(1.25f, Time.timeScale);
+		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal("Main Music", Program.music.clip.name);
 		Assert.True(Program.music.isPlaying);
 		Assert.Equal("Jetmania Title", Application.loadedLevelName);

@@ -289,7 +289,7 @@ public class JetmaniaRuleManager : MonoBehaviour {
 		gameOptionsManager.adManager.GetComponent<JetmaniaAdManager>().CreateBanner();
 		interfaceController.loadingPanel.SetActive(true);
 		// Undoes any slow-motion or Slow speed value before the title scene loads.
-		Time.timeScale = 1.25f;
+		Time.timeScale = 1f;
 		scoreManager.player1Score = 0;
 		scoreManager.player2Score = 0;
 
