@@ -9,7 +9,7 @@ using State = JetmaniaRuleManager.GameState;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test runs the example's start, scenes and commands. Seed 3 gives a first round at normal speed.
-public class JobTests {
+public class JetmaniaTests {
 	static JetmaniaRuleManager Rules => Program.rules;
 	static Scoreboard Board => Program.rules.scoreBoard;
 	static UserInterfaceController Hud => Program.rules.interfaceController;
