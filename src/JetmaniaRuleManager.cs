@@ -45,7 +45,7 @@ public class JetmaniaRuleManager : MonoBehaviour {
 		// The score manager is found by tag when a previous round left one behind; otherwise a new
 		// one is made, starting at 0-0.
 		if(scoreManagerObj == null){
-			scoreManagerObj = (GameObject) GameObject.Instantiate(scoreManagerPrefab);
+			scoreManagerObj = GameObject.Instantiate(scoreManagerPrefab);
 		}
 
 		scoreManager = scoreManagerObj.GetComponent<ScoreManager>();
@@ -146,7 +146,7 @@ public class JetmaniaRuleManager : MonoBehaviour {
 		// heavy, below 66 light, otherwise regular.
 		if( Random.Range(0, 100) < 30 ){
 			
-			float rand = (float) Random.Range(0, 100);
+			float rand = Random.Range(0, 100);
 			
 			asteroidManager.isStormActive = true;
 			
@@ -246,7 +246,7 @@ public class JetmaniaRuleManager : MonoBehaviour {
 			int fireCount = GameObject.FindGameObjectsWithTag("Firework").Length;
 
 			if(currentState == GameState.GameOver && fireCount < 5){
-				GameObject fireworkObj = (GameObject)Instantiate(fireworkPrefab);
+				GameObject fireworkObj = Instantiate(fireworkPrefab);
 				fireworkObj.transform.position = new Vector3(Random.Range(-18, 18), Random.Range(0, 9), -10);
 			}
 		}
