@@ -59,13 +59,11 @@ public class JetmaniaRuleManager : MonoBehaviour {
 
 			// In single-player mode the second team's controls are hidden and its characters are
 			// driven as CPU.
-			GameObject[] hideButtons = player2Buttons;
-			foreach(GameObject button in hideButtons){
+			foreach(GameObject button in player2Buttons){
 				button.SetActive(false);
 			}
 
-			GameObject[] cpuPlayers = player2Players;
-			foreach(GameObject player in cpuPlayers){
+			foreach(GameObject player in player2Players){
 				player.GetComponent<JetpackMainCharacter2D>().isCPU = true;
 			}
 		}else{
