@@ -44,26 +44,22 @@ public partial class SmoothFollow2D : MonoBehaviour {
         // Each axis is damped and written back separately because Transform.position returns a
         // copy.
         if(zoomToBall) {
-            var xValue = Mathf.SmoothDamp(thisTransform.position.x, target.position.x, ref velocity.x, smoothTime);
             var position = thisTransform.position;
-            position.x = xValue;
+            position.x = Mathf.SmoothDamp(position.x, target.position.x, ref velocity.x, smoothTime);
             thisTransform.position = position;
-            var yValue = Mathf.SmoothDamp(thisTransform.position.y, target.position.y, ref velocity.y, smoothTime);
-            var position1 = thisTransform.position;
-            position1.y = yValue;
-            thisTransform.position = position1;
+            position = thisTransform.position;
+            position.y = Mathf.SmoothDamp(position.y, target.position.y, ref velocity.y, smoothTime);
+            thisTransform.position = position;
             var cam = GetComponent<Camera>();
             cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, 6, ref sizeVelocity, smoothTime);
         } else {
             // Outside the zoom the camera eases back to the origin and the wider 10.88 size.
-            var xValue1 = Mathf.SmoothDamp(thisTransform.position.x, 0, ref velocity.x, smoothTime);
-            var position2 = thisTransform.position;
-            position2.x = xValue1;
-            thisTransform.position = position2;
-            var yValue1 = Mathf.SmoothDamp(thisTransform.position.y, 0, ref velocity.y, smoothTime);
-            var position3 = thisTransform.position;
-            position3.y = yValue1;
-            thisTransform.position = position3;
+            var position = thisTransform.position;
+            position.x = Mathf.SmoothDamp(position.x, 0, ref velocity.x, smoothTime);
+            thisTransform.position = position;
+            position = thisTransform.position;
+            position.y = Mathf.SmoothDamp(position.y, 0, ref velocity.y, smoothTime);
+            thisTransform.position = position;
             var cam = GetComponent<Camera>();
             cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, 10.88f, ref sizeVelocity, smoothTime);
         }
