@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public partial class CameraFrame : MonoBehaviour {
+public class CameraFrame : MonoBehaviour {
     public float bottom;
     public float lead;
     public float above;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public partial class SmoothFollow2D : MonoBehaviour {
+public class SmoothFollow2D : MonoBehaviour {
     public float smoothTime;
     public Transform target;
     public Transform thisTransform;
