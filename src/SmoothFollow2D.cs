@@ -24,8 +24,8 @@ public class SmoothFollow2D : MonoBehaviour {
     /// Zooms toward the given object for two seconds, after which StopFollowingBall returns to the
     /// wide view.
     /// </summary>
-    public virtual void ChangeTarget(GameObject @object) {
-        target = @object.transform;
+    public virtual void ChangeTarget(GameObject targetObject) {
+        target = targetObject.transform;
         zoomToBall = true;
         Invoke("StopFollowingBall", 2f);
     }
